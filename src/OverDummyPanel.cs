@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class OverDummyPanel : MonoBehaviour
+{
+	// Use this for initialization
+	void Start () {
+	
+	}
+}
