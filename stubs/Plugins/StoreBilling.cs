@@ -1,0 +1,64 @@
+// Stand-in for the app store's in-app billing (a billing service that cannot run here): nothing is
+// paid unless a test approves purchases; approved non-consumables become owned and can be restored.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class StoreBilling {
+
+	static bool approve;
+	static List<string> owned = new List<string>();
+	static HashSet<string> consumables = new HashSet<string>();
+
+	public static void Reset () {
+		approve = false;
+		owned.Clear();
+		consumables.Clear();
+	}
+
+	public static void Purchase (string productId, System.Action<string, bool> onResult) {
+		bool paid = approve;
+		if (!paid) {
+			Debug.Log("[Store] purchase " + productId + ": not paid");
+		} else if (consumables.Contains(productId)) {
+			Debug.Log("[Store] purchase " + productId + ": paid");
+		} else {
+			if (!owned.Contains(productId)) {
+				owned.Add(productId);
+			}
+			Debug.Log("[Store] purchase " + productId + ": paid, now owned");
+		}
+		if (onResult != null) {
+			onResult(productId, paid);
+		}
+	}
+
+	public static void Restore (System.Action<string[]> onRestored) {
+		string[] ids = owned.ToArray();
+		if (ids.Length == 0) {
+			Debug.Log("[Store] restore: nothing owned");
+		} else {
+			Debug.Log("[Store] restore: " + string.Join(", ", ids));
+		}
+		if (onRestored != null) {
+			onRestored(ids);
+		}
+	}
+
+	// Test-only: whether the store takes payment for purchases from now on.
+	public static void ApprovePurchases (bool approve) {
+		StoreBilling.approve = approve;
+	}
+
+	// Test-only: the account already owns this product, as if bought on another device.
+	public static void GiveOwned (string productId) {
+		if (!owned.Contains(productId)) {
+			owned.Add(productId);
+		}
+	}
+
+	// Test or set-up only: marks a product consumable, as the store's product settings would;
+	// every other product is non-consumable.
+	public static void SetConsumable (string productId) {
+		consumables.Add(productId);
+	}
+}
