@@ -163,12 +163,14 @@ namespace Player {
 			Button b = usable<Button> (path);
 			if (b == null) { return; }
 			say ("click " + path);
+			Engine.StartPending ();
 			b.onClick.Invoke ();
 		}
 
 		void slide (string path, float value) {
 			Slider s = usable<Slider> (path);
 			if (s == null) { return; }
+			Engine.StartPending ();
 			s.value = value;
 			say (path + " = " + s.value.ToString ("0.##", CultureInfo.InvariantCulture));
 		}

@@ -235,7 +235,7 @@ namespace Player {
 			go.tag = "Men";
 			go.layer = layer ("Men");
 			body (go, false);
-			box (go, 0.8f, 0.8f, false);
+			box (go, 0.5f, 0.5f, false);
 			add<SpriteRenderer> (go).sprite = new Sprite (name);
 			add<Man> (go);
 			return prefab (go);

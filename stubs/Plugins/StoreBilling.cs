@@ -1,5 +1,6 @@
 // Stand-in for the app store's in-app billing (a billing service that cannot run here): nothing is
-// paid unless a test approves purchases; approved non-consumables become owned and can be restored.
+// paid unless a test approves purchases; approved non-consumables become owned and can be restored;
+// a test may hold the answers to see the game while it waits for the store.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,14 +9,19 @@ public static class StoreBilling {
 	static bool approve;
 	static List<string> owned = new List<string>();
 	static HashSet<string> consumables = new HashSet<string>();
+	static List<System.Action> held;
 
 	public static void Reset () {
 		approve = false;
+		held = null;
 		owned.Clear();
 		consumables.Clear();
 	}
 
 	public static void Purchase (string productId, System.Action<string, bool> onResult) {
+		if (Held("purchase " + productId, () => Purchase(productId, onResult))) {
+			return;
+		}
 		bool paid = approve;
 		if (!paid) {
 			Debug.Log("[Store] purchase " + productId + ": not paid");
@@ -33,6 +39,9 @@ public static class StoreBilling {
 	}
 
 	public static void Restore (System.Action<string[]> onRestored) {
+		if (Held("restore", () => Restore(onRestored))) {
+			return;
+		}
 		string[] ids = owned.ToArray();
 		if (ids.Length == 0) {
 			Debug.Log("[Store] restore: nothing owned");
@@ -47,6 +56,28 @@ public static class StoreBilling {
 	// Test-only: whether the store takes payment for purchases from now on.
 	public static void ApprovePurchases (bool approve) {
 		StoreBilling.approve = approve;
+	}
+
+	// Test-only: the store keeps its answers, as one slow to answer would, until ReleaseAnswers.
+	public static void HoldAnswers () {
+		held = new List<System.Action>();
+	}
+
+	public static void ReleaseAnswers () {
+		System.Action[] answers = held == null ? new System.Action[0] : held.ToArray();
+		held = null;
+		foreach (System.Action answer in answers) {
+			answer();
+		}
+	}
+
+	static bool Held (string request, System.Action answer) {
+		if (held == null) {
+			return false;
+		}
+		held.Add(answer);
+		Debug.Log("[Store] " + request + ": waiting for the store");
+		return true;
 	}
 
 	// Test-only: the account already owns this product, as if bought on another device.

@@ -27,7 +27,7 @@ namespace UnityEngine {
 		static List<Timer> timers = new List<Timer> ();
 		static List<Object> destroyQueue = new List<Object> ();
 		static Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action> ();
-		static Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo> ();
+		static Dictionary<ValueTuple<Type, string, int>, MethodInfo> methodCache = new Dictionary<ValueTuple<Type, string, int>, MethodInfo> ();
 		static int building;
 		static long seq;
 		static string pendingLevel;
@@ -144,7 +144,7 @@ namespace UnityEngine {
 		// ---- messages ----
 
 		static MethodInfo find (Type type, string name, int args) {
-			string key = type.FullName + ":" + name + ":" + args;
+			ValueTuple<Type, string, int> key = ValueTuple.Create (type, name, args);
 			MethodInfo found;
 			if (methodCache.TryGetValue (key, out found)) { return found; }
 			for (Type t = type; t != null && t != typeof (MonoBehaviour) && found == null; t = t.BaseType) {
@@ -206,18 +206,7 @@ namespace UnityEngine {
 			Time.BeginFrame ();
 			now += Time.deltaTime;
 
-			// Start, before the first Update of each script (also those created by a Start).
-			bool any = true;
-			while (any) {
-				any = false;
-				foreach (MonoBehaviour mb in live ().ToArray ()) {
-					if (mb.started || !mb.enabled || !mb.gameObject.activeInHierarchy || mb.destroyed) { continue; }
-					mb.started = true;
-					any = true;
-					IEnumerator e = Call (mb, "Start", null, false) as IEnumerator;
-					if (e != null) { StartCoroutine (mb, e, "Start"); }
-				}
-			}
+			StartPending ();
 			MonoBehaviour[] running = live ().Where (m => m.started).ToArray ();
 
 			if (Time.timeScale > 0f) {
@@ -238,6 +227,22 @@ namespace UnityEngine {
 
 			endOfFrame ();
 			Input.EndFrame ();
+		}
+
+		/// <summary>Start, before the first Update of each script (also those created by a Start);
+		/// input events such as a button's click come after it, as in Unity's frame.</summary>
+		public static void StartPending () {
+			bool any = true;
+			while (any) {
+				any = false;
+				foreach (MonoBehaviour mb in live ().ToArray ()) {
+					if (mb.started || !mb.enabled || !mb.gameObject.activeInHierarchy || mb.destroyed) { continue; }
+					mb.started = true;
+					any = true;
+					IEnumerator e = Call (mb, "Start", null, false) as IEnumerator;
+					if (e != null) { StartCoroutine (mb, e, "Start"); }
+				}
+			}
 		}
 
 		static bool isLive (MonoBehaviour mb) {

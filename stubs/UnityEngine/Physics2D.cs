@@ -129,30 +129,41 @@ namespace UnityEngine {
 				if (rb != null) { bodies.Add (rb); }
 			}
 			List<Collider2D> all = colliders ();
-			List<Collider2D> solids = all.Where (c => !c.isTrigger).ToList ();
+			int n = all.Count;
+			Rigidbody2D[] owner = new Rigidbody2D[n];
+			int[] layers = new int[n];
+			Rect[] boxes = new Rect[n];
+			List<int> solids = new List<int> ();
+			for (int i = 0; i < n; i++) {
+				owner[i] = all[i].attachedRigidbody;
+				layers[i] = all[i].gameObject.layer;
+				if (!all[i].isTrigger) { solids.Add (i); }
+			}
 			List<KeyValuePair<Collider2D, Collider2D>> enters = new List<KeyValuePair<Collider2D, Collider2D>> ();
 			HashSet<long> nowTouching = new HashSet<long> ();
 			// Two substeps keep falling bodies from passing through thin boxes.
 			for (int sub = 0; sub < 2; sub++) {
 				integrate (bodies, dt / 2f, sub == 0);
-				for (int pass = 0; pass < 2; pass++) {
-					for (int i = 0; i < solids.Count; i++) {
-						Collider2D a = solids[i];
-						Rigidbody2D ra = a.attachedRigidbody;
-						if (ra == null || ra.isKinematic) { continue; }
-						for (int j = 0; j < solids.Count; j++) {
-							Collider2D b = solids[j];
-							if (i == j || ignored[a.gameObject.layer, b.gameObject.layer]) { continue; }
-							Rigidbody2D rb = b.attachedRigidbody;
-							if (rb == ra) { continue; }
-							bool dynamicB = rb != null && !rb.isKinematic;
-							if (dynamicB && j < i) { continue; }
-							Rect ba = a.box (), bb = b.box ();
-							if (!overlap (ba, bb, 0.01f)) { continue; }
-							long k = key (a, b);
-							if (nowTouching.Add (k) && !touching.Contains (k)) { enters.Add (new KeyValuePair<Collider2D, Collider2D> (a, b)); }
-							separate (ra, ba, dynamicB ? rb : null, bb);
+				{
+					foreach (int i in solids) { boxes[i] = all[i].box (); }
+					foreach (KeyValuePair<int, int> p in pairs (solids, boxes, false, 0.01f)) {
+						int i = p.Key, j = p.Value;
+						if (ignored[layers[i], layers[j]] || owner[i] == owner[j]) { continue; }
+						bool dynamicI = owner[i] != null && !owner[i].isKinematic;
+						bool dynamicJ = owner[j] != null && !owner[j].isKinematic;
+						if (!dynamicI && !dynamicJ) { continue; }
+						if (!dynamicI) {
+							int t = i;
+							i = j;
+							j = t;
 						}
+						Rect ba = all[i].box (), bb = all[j].box ();
+						if (!overlap (ba, bb, 0.01f)) { continue; }
+						long k = key (all[i], all[j]);
+						if (nowTouching.Add (k) && !touching.Contains (k)) { enters.Add (new KeyValuePair<Collider2D, Collider2D> (all[i], all[j])); }
+						separate (owner[i], ba, dynamicI && dynamicJ ? owner[j] : null, bb);
+						boxes[i] = all[i].box ();
+						boxes[j] = all[j].box ();
 					}
 				}
 			}
@@ -161,23 +172,20 @@ namespace UnityEngine {
 			HashSet<long> nowTriggering = new HashSet<long> ();
 			List<KeyValuePair<Collider2D, Collider2D>> stays = new List<KeyValuePair<Collider2D, Collider2D>> ();
 			List<KeyValuePair<Collider2D, Collider2D>> triggerEnters = new List<KeyValuePair<Collider2D, Collider2D>> ();
-			List<Collider2D> moving = all.Where (c => c.attachedRigidbody != null).ToList ();
-			List<Rect> boxes = all.Select (c => c.box ()).ToList ();
-			Dictionary<Collider2D, int> index = new Dictionary<Collider2D, int> ();
-			for (int i = 0; i < all.Count; i++) { index[all[i]] = i; }
-			foreach (Collider2D a in moving) {
-				Rigidbody2D ra = a.attachedRigidbody;
-				for (int j = 0; j < all.Count; j++) {
-					Collider2D b = all[j];
-					if (a == b || !(a.isTrigger || b.isTrigger) || ignored[a.gameObject.layer, b.gameObject.layer]) { continue; }
-					Rigidbody2D rb = b.attachedRigidbody;
-					if (rb == ra || (rb != null && index[b] < index[a])) { continue; }
-					if (!overlap (boxes[index[a]], boxes[j], 0f)) { continue; }
-					long k = key (a, b);
-					if (!nowTriggering.Add (k)) { continue; }
-					if (!triggering.Contains (k)) { triggerEnters.Add (new KeyValuePair<Collider2D, Collider2D> (a, b)); }
-					stays.Add (new KeyValuePair<Collider2D, Collider2D> (a, b));
-				}
+			List<int> everyone = new List<int> ();
+			for (int i = 0; i < n; i++) {
+				boxes[i] = all[i].box ();
+				everyone.Add (i);
+			}
+			foreach (KeyValuePair<int, int> p in pairs (everyone, boxes, true, 0f)) {
+				int i = p.Key, j = p.Value;
+				if (!(all[i].isTrigger || all[j].isTrigger) || ignored[layers[i], layers[j]]) { continue; }
+				if (owner[i] == owner[j] || (owner[i] == null && owner[j] == null)) { continue; }
+				if (!overlap (boxes[i], boxes[j], 0f)) { continue; }
+				long k = key (all[i], all[j]);
+				if (!nowTriggering.Add (k)) { continue; }
+				if (!triggering.Contains (k)) { triggerEnters.Add (new KeyValuePair<Collider2D, Collider2D> (all[i], all[j])); }
+				stays.Add (new KeyValuePair<Collider2D, Collider2D> (all[i], all[j]));
 			}
 			triggering = nowTriggering;
 
@@ -193,6 +201,23 @@ namespace UnityEngine {
 				send (p.Key, "OnTriggerStay2D", p.Value);
 				send (p.Value, "OnTriggerStay2D", p.Key);
 			}
+		}
+
+		/// <summary>Pairs whose boxes meet along one axis (sweep and prune), lower index first.</summary>
+		static List<KeyValuePair<int, int>> pairs (List<int> set, Rect[] boxes, bool alongX, float skin) {
+			int[] order = set.OrderBy (i => alongX ? boxes[i].x : boxes[i].y).ToArray ();
+			List<KeyValuePair<int, int>> found = new List<KeyValuePair<int, int>> ();
+			for (int a = 0; a < order.Length; a++) {
+				Rect ra = boxes[order[a]];
+				float end = (alongX ? ra.x + ra.width : ra.y + ra.height) + skin;
+				for (int b = a + 1; b < order.Length; b++) {
+					Rect rb = boxes[order[b]];
+					if ((alongX ? rb.x : rb.y) > end) { break; }
+					int i = Math.Min (order[a], order[b]), j = Math.Max (order[a], order[b]);
+					found.Add (new KeyValuePair<int, int> (i, j));
+				}
+			}
+			return found;
 		}
 
 		static void integrate (List<Rigidbody2D> bodies, float dt, bool applyForce) {
