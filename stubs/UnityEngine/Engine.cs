@@ -108,7 +108,7 @@ namespace UnityEngine {
 		internal static void ActiveChanged (GameObject go, bool active) {
 			if (!active) {
 				foreach (GameObject g in hierarchy (go)) {
-					timers.RemoveAll (t => t.coroutine != null && t.owner != null && t.owner.go == g);
+					timers.RemoveAll (t => t.coroutine != null && !ReferenceEquals (t.owner, null) && ReferenceEquals (t.owner.go, g));
 				}
 				return;
 			}
@@ -268,11 +268,11 @@ namespace UnityEngine {
 		}
 
 		internal static void CancelInvoke (MonoBehaviour mb, string name) {
-			timers.RemoveAll (t => t.owner == mb && t.coroutine == null && t.name != null && (name == null || t.name == name));
+			timers.RemoveAll (t => ReferenceEquals (t.owner, mb) && t.coroutine == null && t.name != null && (name == null || t.name == name));
 		}
 
 		internal static bool IsInvoking (MonoBehaviour mb, string name) {
-			return timers.Any (t => t.owner == mb && t.coroutine == null && t.name == name);
+			return timers.Any (t => ReferenceEquals (t.owner, mb) && t.coroutine == null && t.name == name);
 		}
 
 		internal static Coroutine StartCoroutine (MonoBehaviour mb, IEnumerator routine, string name) {
@@ -282,7 +282,7 @@ namespace UnityEngine {
 		}
 
 		internal static void StopCoroutines (MonoBehaviour mb, string name) {
-			timers.RemoveAll (t => t.coroutine != null && t.owner == mb && (name == null || t.coroutine.methodName == name));
+			timers.RemoveAll (t => t.coroutine != null && ReferenceEquals (t.owner, mb) && (name == null || t.coroutine.methodName == name));
 		}
 
 		static void step (Coroutine co) {
@@ -389,7 +389,7 @@ namespace UnityEngine {
 		static void forget (Component c) {
 			c.destroyed = true;
 			wokenOthers.Remove (c);
-			timers.RemoveAll (t => t.owner == c);
+			timers.RemoveAll (t => ReferenceEquals (t.owner, c));
 		}
 
 		// ---- levels ----

@@ -148,7 +148,7 @@ namespace UnityEngine {
 					foreach (int i in solids) { boxes[i] = all[i].box (); }
 					foreach (KeyValuePair<int, int> p in pairs (solids, boxes, false, 0.01f)) {
 						int i = p.Key, j = p.Value;
-						if (ignored[layers[i], layers[j]] || owner[i] == owner[j]) { continue; }
+						if (ignored[layers[i], layers[j]] || ReferenceEquals (owner[i], owner[j])) { continue; }
 						bool dynamicI = owner[i] != null && !owner[i].isKinematic;
 						bool dynamicJ = owner[j] != null && !owner[j].isKinematic;
 						if (!dynamicI && !dynamicJ) { continue; }
@@ -180,7 +180,7 @@ namespace UnityEngine {
 			foreach (KeyValuePair<int, int> p in pairs (everyone, boxes, true, 0f)) {
 				int i = p.Key, j = p.Value;
 				if (!(all[i].isTrigger || all[j].isTrigger) || ignored[layers[i], layers[j]]) { continue; }
-				if (owner[i] == owner[j] || (owner[i] == null && owner[j] == null)) { continue; }
+				if (ReferenceEquals (owner[i], owner[j]) || (owner[i] == null && owner[j] == null)) { continue; }
 				if (!overlap (boxes[i], boxes[j], 0f)) { continue; }
 				long k = key (all[i], all[j]);
 				if (!nowTriggering.Add (k)) { continue; }
