@@ -480,7 +480,7 @@ namespace UnityEngine {
 		static void copyFields (Component src, Component dst, Dictionary<Object, Object> map) {
 			for (Type t = src.GetType (); t != null && t != typeof (Object); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.IsNotSerialized || f.IsInitOnly) { continue; }
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly) { continue; }
 					if (!f.IsPublic && t.Assembly != engineAssembly && f.GetCustomAttribute<SerializeField> () == null) { continue; }
 					f.SetValue (dst, remap (f.GetValue (src), map));
 				}
