@@ -254,5 +254,30 @@ namespace Tests {
 				Assert.Equal (0, count (run.Do ("frames 130"), "play se_shot_missile"));
 			}
 		}
+
+		[Fact]
+		public void ItemsAreSpacedMoreThanThreePatternsApartAndTempSpeedGivesWay () {
+			using (PlayerRun run = PlayerRun.Game (1, "Info_TutoEnded 1", "RoadFloorBtn")) {
+				ScrollManager road = scroll ();
+				road.layLimitX = 440f;
+				road.RoadStart (false);
+				run.Do ("frames 1");
+				RoadPattern[] laid = Engine.SceneObjects ().Select (g => g.GetComponent<RoadPattern> ()).Where (p => p != null).ToArray ();
+				Assert.Equal (12, road.GetPetternNum ());
+				int[] withItem = Enumerable.Range (0, laid.Length).Where (i => laid[i].HasItem ()).Select (i => i + 1).ToArray ();
+				Assert.Equal (new[] { 4, 8, 12 }, withItem);
+				Assert.Equal (12, road.GetLastItemPatternNum ());
+
+				road.SetTempSpeed (-40f);
+				road.EndScroll ();
+				road.SetTempSpeed (-55f);
+				Assert.Equal (0f, road.GetScrollSpeed ());
+				road.RegularScroll ();
+				road.SetTempSpeed (-55f);
+				Assert.Equal (-55f, road.GetScrollSpeed ());
+				road.SetBackTempSpeed ();
+				Assert.Equal (-12f, road.GetScrollSpeed ());
+			}
+		}
 	}
 }
