@@ -432,7 +432,11 @@ namespace Player {
 
 			ScrollManager scroll = add<ScrollManager> (obj ("ScrollManager", null));
 			scroll.patterns = new[] { prefab (flat), prefab (holeRoad), prefab (buttonRoad), prefab (bridgeRoad), prefab (obstRoad) };
-			scroll.tutorialPatterns = new[] { prefab (tuto1), prefab (tuto2), prefab (tuto3) };
+			// The tutorial's road runs past its last stop at 325 m, with no obstacle to jump.
+			prefab (tuto1);
+			prefab (tuto2);
+			prefab (tuto3);
+			scroll.tutorialPatterns = new[] { tuto1, tuto2, tuto3, tuto1, tuto1, tuto3, tuto1, tuto1, tuto1 };
 
 			GameObject slider = obj ("CartSlider", null, -5f, 2f);
 			body (slider, false);
@@ -516,7 +520,7 @@ namespace Player {
 			button (over.transform, "ShareMovieButton", gameOver.OnPostMovieBtn);
 			button (over.transform, "RecommendButton", gameOver.OnRecommendBtn);
 			GameObject record = image (over.transform, "NewRecord", "new_record").gameObject;
-			animator (record).AddEvent ("IsNewRecord", 1.0f, "NewRecordAppear");
+			animator (record).ShowsWhile ("IsNewRecord").AddEvent ("IsNewRecord", 1.0f, "NewRecordAppear");
 			add<NewRecord> (record);
 			Transform back = ui ("BackPanel", over.transform).transform;
 			button (back, "ReturnButton", gameOver.OnReturnBtn);
@@ -542,13 +546,17 @@ namespace Player {
 
 			// Tutorial and the game's manager (after Cart and ScrollManager, which it calls)
 			GameObject tp = ui ("TutorialPanel", null);
-			for (int i = 0; i < 7; i++) { add<Image> (ui ("Panel0" + i, tp.transform)); }
 			GameObject gm = obj ("GameManager", null);
 			add<GameManager> (gm);
 			TutorialController tuto = add<TutorialController> (gm);
 			tuto.tutoEn = sprites ("tutorial_en", 7);
 			tuto.tutoJp = sprites ("tutorial_jp", 7);
-			button (tp.transform, "NextButton", tuto.NextBtnTapped, 1000f, 80f);
+			for (int i = 0; i < 7; i++) {
+				GameObject panel = ui ("Panel0" + i, tp.transform);
+				add<Image> (panel);
+				// Panels 1-3 are the jump lessons, which go on with a tap.
+				if (i == 0 || i >= 4) { button (panel.transform, "NextButton", tuto.NextBtnTapped, 1000f, 80f); }
+			}
 		}
 	}
 }

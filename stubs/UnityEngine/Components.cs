@@ -95,10 +95,25 @@ namespace UnityEngine {
 
 		public void ResetTrigger (string name) { parameters[name] = false; }
 
+		/// <summary>For the scene stand-in: the object's image shows only while the bool is on, as
+		/// its clips would draw it.</summary>
+		public Animator ShowsWhile (string boolParameter) {
+			shownBy = boolParameter;
+			return this;
+		}
+
+		public string shownBy;
+
 		public void SetBool (string name, bool value) {
 			bool was = GetBool (name);
 			parameters[name] = value;
 			if (value && !was) { play (name); }
+			if (name == shownBy) { show (); }
+		}
+
+		void show () {
+			UnityEngine.UI.Graphic g = GetComponent<UnityEngine.UI.Graphic> ();
+			if (g != null) { g.enabled = GetBool (shownBy); }
 		}
 
 		public bool GetBool (string name) {
@@ -110,6 +125,7 @@ namespace UnityEngine {
 		public void SetInteger (string name, int value) { parameters[name] = value; }
 
 		internal override void Woken () {
+			if (shownBy != null) { show (); }
 			play ("");
 		}
 
