@@ -1,20 +1,18 @@
 // Stand-in for the DirectTap Android plug-in (an icon and full-screen ad SDK that cannot run here):
-// keeps whether the SDK was started, which icon ad is shown where, and how many full-screen ads
-// were shown. Nothing is shown before Starter.Start, as on the device.
+// keeps whether the SDK was started and which icon ad is shown where. Nothing is shown before
+// Starter.Start, as on the device.
 using UnityEngine;
 
 public static class DirectTapPluginAndroid {
 
-	public static bool IsStarted { get; private set; }
-	public static bool IsIconShown { get; private set; }
-	public static string IconPosition { get; private set; }
-	public static int FullScreenCount { get; private set; }
+	static bool IsStarted;
+	static bool IsIconShown;
+	static string IconPosition;
 
 	public static void Reset () {
 		IsStarted = false;
 		IsIconShown = false;
 		IconPosition = null;
-		FullScreenCount = 0;
 	}
 
 	public class Starter {
@@ -99,7 +97,6 @@ public static class DirectTapPluginAndroid {
 				Debug.Log("[DirectTap] full-screen ad not shown: SDK not started");
 				return;
 			}
-			FullScreenCount++;
 			Debug.Log("[DirectTap] full-screen ad shown" + (noWait ? " (no wait)" : ""));
 		}
 	}

@@ -1,15 +1,13 @@
 // Stand-in for the Exchanger Android plug-in (an ad wall SDK that cannot run here):
-// keeps whether it was started and how many times the ad wall was shown.
+// keeps whether it was started, and shows the ad wall only then.
 using UnityEngine;
 
 public static class ExchangerPluginAndroid {
 
-	public static bool IsStarted { get; private set; }
-	public static int ShowCount { get; private set; }
+	static bool IsStarted;
 
 	public static void Reset () {
 		IsStarted = false;
-		ShowCount = 0;
 	}
 
 	public static void Start (string appCode, int orientation, bool testMode) {
@@ -23,7 +21,6 @@ public static class ExchangerPluginAndroid {
 			Debug.Log("[Exchanger] ad wall not shown: SDK not started");
 			return;
 		}
-		ShowCount++;
 		Debug.Log("[Exchanger] ad wall shown");
 	}
 }

@@ -14,7 +14,7 @@ namespace Kayac.Lobi.SDK {
 		// A test sets this to false to stand for a device that cannot record.
 		public static bool Supported = true;
 
-		public static bool IsCapturing { get; private set; }
+		static bool IsCapturing;
 
 		static string dismissObjectName;
 		static string dismissMethodName;

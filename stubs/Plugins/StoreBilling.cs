@@ -1,5 +1,5 @@
 // Stand-in for the app store's in-app billing (a billing service that cannot run here): nothing is
-// paid unless a test approves purchases; approved non-consumables become owned and can be restored;
+// paid unless a test approves purchases; approved purchases become owned and can be restored;
 // a test may hold the answers to see the game while it waits for the store.
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,14 +8,12 @@ public static class StoreBilling {
 
 	static bool approve;
 	static List<string> owned = new List<string>();
-	static HashSet<string> consumables = new HashSet<string>();
 	static List<System.Action> held;
 
 	public static void Reset () {
 		approve = false;
 		held = null;
 		owned.Clear();
-		consumables.Clear();
 	}
 
 	public static void Purchase (string productId, System.Action<string, bool> onResult) {
@@ -25,8 +23,6 @@ public static class StoreBilling {
 		bool paid = approve;
 		if (!paid) {
 			Debug.Log("[Store] purchase " + productId + ": not paid");
-		} else if (consumables.Contains(productId)) {
-			Debug.Log("[Store] purchase " + productId + ": paid");
 		} else {
 			if (!owned.Contains(productId)) {
 				owned.Add(productId);
@@ -85,11 +81,5 @@ public static class StoreBilling {
 		if (!owned.Contains(productId)) {
 			owned.Add(productId);
 		}
-	}
-
-	// Test or set-up only: marks a product consumable, as the store's product settings would;
-	// every other product is non-consumable.
-	public static void SetConsumable (string productId) {
-		consumables.Add(productId);
 	}
 }

@@ -93,7 +93,6 @@ namespace UnityEngine {
 			play (name);
 		}
 
-		public void ResetTrigger (string name) { parameters[name] = false; }
 
 		/// <summary>For the scene stand-in: the object's image shows only while the bool is on, as
 		/// its clips would draw it.</summary>
@@ -121,8 +120,6 @@ namespace UnityEngine {
 			return parameters.TryGetValue (name, out v) && v is bool && (bool)v;
 		}
 
-		public void SetFloat (string name, float value) { parameters[name] = value; }
-		public void SetInteger (string name, int value) { parameters[name] = value; }
 
 		internal override void Woken () {
 			if (shownBy != null) { show (); }
@@ -144,29 +141,12 @@ namespace UnityEngine {
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
-		public static Camera main {
-			get {
-				foreach (GameObject go in GameObject.FindGameObjectsWithTag ("MainCamera")) {
-					Camera c = go.GetComponent<Camera> ();
-					if (c != null) { return c; }
-				}
-				return null;
-			}
-		}
-
 		/// <summary>Orthographic: the screen maps onto the view box around the camera.</summary>
 		public Vector3 ScreenToWorldPoint (Vector3 p) {
 			float aspect = (float)Screen.width / Screen.height;
 			Vector3 c = transform.position;
 			return new Vector3 (c.x + (p.x / Screen.width - 0.5f) * 2f * orthographicSize * aspect,
 				c.y + (p.y / Screen.height - 0.5f) * 2f * orthographicSize, p.z);
-		}
-
-		public Vector3 WorldToScreenPoint (Vector3 p) {
-			float aspect = (float)Screen.width / Screen.height;
-			Vector3 c = transform.position;
-			return new Vector3 (((p.x - c.x) / (2f * orthographicSize * aspect) + 0.5f) * Screen.width,
-				((p.y - c.y) / (2f * orthographicSize) + 0.5f) * Screen.height, p.z);
 		}
 	}
 

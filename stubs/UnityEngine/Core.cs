@@ -13,9 +13,7 @@ namespace UnityEngine {
 	public enum KeyCode {
 		None = 0,
 		Escape = 27,
-		Space = 32,
 		Mouse0 = 323,
-		Mouse1 = 324,
 	}
 
 	public enum SystemLanguage {
@@ -56,8 +54,6 @@ namespace UnityEngine {
 			set { seedValue = value; rng = new System.Random (value); }
 		}
 
-		public static float value { get { return (float)rng.NextDouble (); } }
-
 		/// <summary>The max is included.</summary>
 		public static float Range (float min, float max) {
 			double u = rng.Next () / (double)(int.MaxValue - 1);
@@ -83,8 +79,6 @@ namespace UnityEngine {
 
 		/// <summary>Frames an asynchronous load takes, as a device would need some time.</summary>
 		public static int asyncLoadFrames = 60;
-
-		public static string loadedLevelName { get { return Engine.LoadedLevel; } }
 
 		public static void LoadLevel (string name) {
 			Engine.LoadLevel (name, null);
@@ -160,8 +154,6 @@ namespace UnityEngine {
 		public static bool HasKey (string key) { return data ().ContainsKey (key); }
 		public static void SetInt (string key, int value) { set (key, value.ToString (CultureInfo.InvariantCulture)); }
 		public static void SetFloat (string key, float value) { set (key, value.ToString ("R", CultureInfo.InvariantCulture)); }
-		public static void SetString (string key, string value) { set (key, value); }
-		public static void DeleteKey (string key) { data ().Remove (key); Save (); }
 
 		public static int GetInt (string key, int defaultValue = 0) {
 			string s;
@@ -175,10 +167,6 @@ namespace UnityEngine {
 			return data ().TryGetValue (key, out s) && float.TryParse (s, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : defaultValue;
 		}
 
-		public static string GetString (string key, string defaultValue = "") {
-			string s;
-			return data ().TryGetValue (key, out s) ? s : defaultValue;
-		}
 	}
 
 	public static class Input {
@@ -191,9 +179,6 @@ namespace UnityEngine {
 		public static bool GetKeyDown (KeyCode key) { return down.Contains (key); }
 		public static bool GetKey (KeyCode key) { return held.Contains (key); }
 		public static bool GetKeyUp (KeyCode key) { return up.Contains (key); }
-		public static bool GetMouseButtonDown (int button) { return GetKeyDown (KeyCode.Mouse0 + button); }
-		public static bool GetMouseButton (int button) { return GetKey (KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp (int button) { return GetKeyUp (KeyCode.Mouse0 + button); }
 
 		/// <summary>The device side (the Player): a key goes down for the next frame.</summary>
 		public static void Press (KeyCode key) {
@@ -227,10 +212,6 @@ namespace UnityEngine {
 	public static class Debug {
 		public static void Log (object message) {
 			Console.Out.WriteLine (message == null ? "Null" : message.ToString ());
-		}
-
-		public static void LogWarning (object message) {
-			Console.Out.WriteLine ("Warning: " + message);
 		}
 
 		public static void LogError (object message) {

@@ -67,10 +67,6 @@ namespace UnityEngine {
 			sceneBuilders[name] = builder;
 		}
 
-		public static bool HasScene (string name) {
-			return sceneBuilders.ContainsKey (name);
-		}
-
 		/// <summary>Loads the first scene at once.</summary>
 		public static void Boot (string level) {
 			load (level);
@@ -271,18 +267,10 @@ namespace UnityEngine {
 			timers.RemoveAll (t => ReferenceEquals (t.owner, mb) && t.coroutine == null && t.name != null && (name == null || t.name == name));
 		}
 
-		internal static bool IsInvoking (MonoBehaviour mb, string name) {
-			return timers.Any (t => ReferenceEquals (t.owner, mb) && t.coroutine == null && t.name == name);
-		}
-
 		internal static Coroutine StartCoroutine (MonoBehaviour mb, IEnumerator routine, string name) {
 			Coroutine co = new Coroutine { routine = routine, owner = mb, methodName = name };
 			step (co);
 			return co;
-		}
-
-		internal static void StopCoroutines (MonoBehaviour mb, string name) {
-			timers.RemoveAll (t => t.coroutine != null && ReferenceEquals (t.owner, mb) && (name == null || t.coroutine.methodName == name));
 		}
 
 		static void step (Coroutine co) {

@@ -13,7 +13,6 @@ namespace UnityEngine {
 		public static Vector2 zero { get { return new Vector2 (0f, 0f); } }
 		public static Vector2 one { get { return new Vector2 (1f, 1f); } }
 		public static Vector2 up { get { return new Vector2 (0f, 1f); } }
-		public static Vector2 right { get { return new Vector2 (1f, 0f); } }
 
 		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y); } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
@@ -45,10 +44,8 @@ namespace UnityEngine {
 
 		public static Vector3 zero { get { return new Vector3 (0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3 (1f, 1f, 1f); } }
-		public static Vector3 up { get { return new Vector3 (0f, 1f, 0f); } }
 
 		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y + z * z); } }
-		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
 		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
@@ -104,12 +101,8 @@ namespace UnityEngine {
 	}
 
 	public static class Mathf {
-		public const float PI = (float)Math.PI;
 		public static float Abs (float f) { return Math.Abs (f); }
 		public static int Abs (int i) { return Math.Abs (i); }
-		public static float Min (float a, float b) { return a < b ? a : b; }
-		public static float Max (float a, float b) { return a > b ? a : b; }
-		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static int Clamp (int v, int min, int max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01 (float v) { return Clamp (v, 0f, 1f); }

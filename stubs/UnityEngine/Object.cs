@@ -116,8 +116,6 @@ namespace UnityEngine {
 			if (was != activeInHierarchy) { Engine.ActiveChanged (this, value); }
 		}
 
-		public bool CompareTag (string t) { return tag == t; }
-
 		public T GetComponent<T> () where T : Component { return (T)GetComponent (typeof (T)); }
 
 		public Component GetComponent (Type type) {
@@ -125,14 +123,6 @@ namespace UnityEngine {
 				if (!c.destroyed && type.IsInstanceOfType (c)) { return c; }
 			}
 			return null;
-		}
-
-		public T[] GetComponents<T> () where T : Component {
-			List<T> list = new List<T> ();
-			foreach (Component c in components) {
-				if (!c.destroyed && c is T) { list.Add ((T)c); }
-			}
-			return list.ToArray ();
 		}
 
 		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof (T)); }
@@ -232,8 +222,6 @@ namespace UnityEngine {
 		}
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild (int index) { return children[index]; }
 
 		/// <summary>A direct child by name, active or not.</summary>
 		public Transform FindChild (string name) {
@@ -241,15 +229,6 @@ namespace UnityEngine {
 				if (c.gameObject.name == name && !c.destroyed) { return c; }
 			}
 			return null;
-		}
-
-		public Transform Find (string name) {
-			Transform t = this;
-			foreach (string part in name.Split ('/')) {
-				t = t.FindChild (part);
-				if (t == null) { return null; }
-			}
-			return t;
 		}
 
 		public IEnumerator GetEnumerator () { return children.ToArray ().GetEnumerator (); }
@@ -284,7 +263,6 @@ namespace UnityEngine {
 
 		public void CancelInvoke () { Engine.CancelInvoke (this, null); }
 		public void CancelInvoke (string methodName) { Engine.CancelInvoke (this, methodName); }
-		public bool IsInvoking (string methodName) { return Engine.IsInvoking (this, methodName); }
 
 		public Coroutine StartCoroutine (string methodName) { return StartCoroutine (methodName, null); }
 
@@ -294,9 +272,5 @@ namespace UnityEngine {
 		}
 
 		public Coroutine StartCoroutine (IEnumerator routine) { return Engine.StartCoroutine (this, routine, null); }
-		public void StopCoroutine (string methodName) { Engine.StopCoroutines (this, methodName); }
-		public void StopAllCoroutines () { Engine.StopCoroutines (this, null); }
-
-		public static void print (object message) { Debug.Log (message); }
 	}
 }

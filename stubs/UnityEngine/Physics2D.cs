@@ -88,8 +88,6 @@ namespace UnityEngine {
 			ignored[layer2, layer1] = ignore;
 		}
 
-		public static bool GetIgnoreLayerCollision (int layer1, int layer2) { return ignored[layer1, layer2]; }
-
 		static List<Collider2D> colliders () {
 			List<Collider2D> list = new List<Collider2D> ();
 			foreach (GameObject go in Engine.Scene ()) {
