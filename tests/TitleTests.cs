@@ -64,6 +64,7 @@ namespace Tests {
 			using (PlayerRun run = new PlayerRun (prefs: "Info_TutoEnded 1")) {
 				string log = run.Do ("click TitleMenuPanel/StartButton", "frames 100");
 				Assert.True (log.IndexOf ("se_button_decide") < log.IndexOf ("[Scene] LoadingScene"));
+				Assert.True (log.IndexOf ("[Scene] LoadingScene") < log.IndexOf ("[Scene] GameScene"));
 				Assert.Contains ("PlayMode isRecording:False(0)", log);
 				log += until (run, "EnableBtns");
 				Assert.DoesNotContain ("[Lobi] capture", log);
