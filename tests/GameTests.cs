@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Zoo.ShoppingCartR.Purchase;
 
 namespace Tests {
 
