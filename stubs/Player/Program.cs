@@ -197,6 +197,18 @@ namespace Player {
 				}
 			}
 			foreach (string label in GUI.drawn) { Console.Out.WriteLine ("[screen] GUI \"" + label.Replace ("\n", "\\n") + "\""); }
+			// The world in the main camera's view: each sprite where it stands.
+			GameObject main = GameObject.Find ("Main Camera");
+			Camera cam = main == null ? null : main.GetComponent<Camera> ();
+			if (cam == null) { return; }
+			Vector3 c = cam.transform.position;
+			float h = cam.orthographicSize, w = h * UnityEngine.Screen.width / UnityEngine.Screen.height;
+			foreach (GameObject go in Engine.SceneObjects ()) {
+				SpriteRenderer r = go.activeInHierarchy ? go.GetComponent<SpriteRenderer> () : null;
+				Vector3 p = go.transform.position;
+				if (r == null || !r.enabled || r.sprite == null || p.z <= c.z || Mathf.Abs (p.x - c.x) > w || Mathf.Abs (p.y - c.y) > h) { continue; }
+				Console.Out.WriteLine ("[screen] world " + pathOf (go.transform) + " [" + r.sprite.name + "] at " + p);
+			}
 		}
 	}
 }

@@ -418,6 +418,7 @@ namespace Player {
 
 			// Scene objects
 			GameObject cam = obj ("Main Camera", null, 0f, 3f);
+			cam.transform.position = new Vector3 (0f, 3f, -10f);
 			cam.tag = "MainCamera";
 			add<Camera> (cam).orthographicSize = 8f;
 			add<MainCamera> (cam);
