@@ -38,8 +38,6 @@ namespace Player {
 
 		public Session (int seed, string prefsPath) {
 			Engine.Reset ();
-			DialogManager.Reset ();
-			AllocMem.Reset ();
 			DirectTapPluginAndroid.Reset ();
 			ExchangerPluginAndroid.Reset ();
 			LobiRankingAPIBridge.Reset ();

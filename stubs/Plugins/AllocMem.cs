@@ -16,10 +16,6 @@ public class AllocMem : MonoBehaviour {
 		}
 	}
 
-	public static void Reset () {
-		instance = null;
-	}
-
 	public bool show;
 
 	bool shownBefore;

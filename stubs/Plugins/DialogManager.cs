@@ -15,10 +15,6 @@ public class DialogManager : MonoBehaviour {
 		}
 	}
 
-	public static void Reset () {
-		instance = null;
-	}
-
 	string yesLabel = "Yes";
 	string noLabel = "No";
 	System.Action<bool> pending;

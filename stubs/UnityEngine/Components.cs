@@ -101,7 +101,7 @@ namespace UnityEngine {
 			return this;
 		}
 
-		public string shownBy;
+		string shownBy;
 
 		public void SetBool (string name, bool value) {
 			bool was = GetBool (name);

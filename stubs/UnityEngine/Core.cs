@@ -67,11 +67,10 @@ namespace UnityEngine {
 	}
 
 	public class AsyncOperation : YieldInstruction {
-		internal bool done;
 		internal int startFrame;
 		internal int frames;
-		public bool isDone { get { return done; } internal set { done = value; } }
-		public float progress { get { return done ? 1f : Math.Min (0.9f, (Time.frameCount - startFrame) / (float)frames); } }
+		public bool isDone { get; internal set; }
+		public float progress { get { return isDone ? 1f : Math.Min (0.9f, (Time.frameCount - startFrame) / (float)frames); } }
 	}
 
 	public static class Application {

@@ -122,20 +122,15 @@ namespace UnityEngine {
 		}
 
 		static void wake (Component c) {
+			if (c.awoken || c.destroyed) { return; }
+			c.awoken = true;
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb == null) {
-				if (!(c is Transform) && !wokenOthers.Contains (c)) {
-					wokenOthers.Add (c);
-					c.Woken ();
-				}
+				c.Woken ();
 				return;
 			}
-			if (mb.awoken || mb.destroyed) { return; }
-			mb.awoken = true;
 			Call (mb, "Awake", null, false);
 		}
-
-		static HashSet<Component> wokenOthers = new HashSet<Component> ();
 
 		// ---- messages ----
 
@@ -236,7 +231,7 @@ namespace UnityEngine {
 					mb.started = true;
 					any = true;
 					IEnumerator e = Call (mb, "Start", null, false) as IEnumerator;
-					if (e != null) { StartCoroutine (mb, e, "Start"); }
+					if (e != null) { StartCoroutine (mb, e); }
 				}
 			}
 		}
@@ -267,8 +262,8 @@ namespace UnityEngine {
 			timers.RemoveAll (t => ReferenceEquals (t.owner, mb) && t.coroutine == null && t.name != null && (name == null || t.name == name));
 		}
 
-		internal static Coroutine StartCoroutine (MonoBehaviour mb, IEnumerator routine, string name) {
-			Coroutine co = new Coroutine { routine = routine, owner = mb, methodName = name };
+		internal static Coroutine StartCoroutine (MonoBehaviour mb, IEnumerator routine) {
+			Coroutine co = new Coroutine { routine = routine, owner = mb };
 			step (co);
 			return co;
 		}
@@ -281,10 +276,7 @@ namespace UnityEngine {
 				Debug.LogError (e.GetType ().Name + ": " + e.Message + "\n" + e.StackTrace);
 				more = false;
 			}
-			if (!more) {
-				co.done = true;
-				return;
-			}
+			if (!more) { return; }
 			object y = co.routine.Current;
 			Timer t = new Timer { owner = co.owner, coroutine = co };
 			WaitForSeconds w = y as WaitForSeconds;
@@ -376,7 +368,6 @@ namespace UnityEngine {
 
 		static void forget (Component c) {
 			c.destroyed = true;
-			wokenOthers.Remove (c);
 			timers.RemoveAll (t => ReferenceEquals (t.owner, c));
 		}
 

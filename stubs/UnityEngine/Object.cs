@@ -170,6 +170,7 @@ namespace UnityEngine {
 
 	public class Component : Object {
 		[NonSerialized] internal GameObject go;
+		[NonSerialized] internal bool awoken;
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
@@ -245,12 +246,9 @@ namespace UnityEngine {
 	public class Coroutine : YieldInstruction {
 		internal IEnumerator routine;
 		internal MonoBehaviour owner;
-		internal string methodName;
-		internal bool done;
 	}
 
 	public class MonoBehaviour : Behaviour {
-		[NonSerialized] internal bool awoken;
 		[NonSerialized] internal bool started;
 
 		public void Invoke (string methodName, float time) {
@@ -268,9 +266,9 @@ namespace UnityEngine {
 
 		public Coroutine StartCoroutine (string methodName, object value) {
 			IEnumerator e = Engine.Call (this, methodName, value, false) as IEnumerator;
-			return e == null ? null : Engine.StartCoroutine (this, e, methodName);
+			return e == null ? null : Engine.StartCoroutine (this, e);
 		}
 
-		public Coroutine StartCoroutine (IEnumerator routine) { return Engine.StartCoroutine (this, routine, null); }
+		public Coroutine StartCoroutine (IEnumerator routine) { return Engine.StartCoroutine (this, routine); }
 	}
 }
