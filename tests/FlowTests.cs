@@ -12,20 +12,10 @@ namespace Tests {
 		const string Over = "GamePlayGui/GameOverPanel/";
 		const string Back = "GamePlayGui/GameOverPanel/BackPanel/";
 
-		/// <summary>Runs frames one at a time until the line is printed; returns what was printed.</summary>
-		static string until (PlayerRun run, string line, int max = 900) {
-			string log = "";
-			for (int i = 0; i < max && !log.Contains (line); i++) { log += run.Do ("frames 1"); }
-			Assert.Contains (line, log);
-			return log;
-		}
-
 		/// <summary>The distance the HUD showed last in the printed text.</summary>
 		static int distance (string shown) {
 			return int.Parse (Regex.Match (shown, "DistanceText \"(\\d+) m\"", RegexOptions.RightToLeft).Groups[1].Value);
 		}
-
-		static float cartY () { return PlayerRun.Get<Cart> ("Cart").transform.position.y; }
 
 		static int count<T> () where T : Component {
 			return Engine.SceneObjects ().Count (go => go.GetComponent<T> () != null);
@@ -36,7 +26,7 @@ namespace Tests {
 			using (PlayerRun run = PlayerRun.Game (1, null, "RoadFlat")) {
 				// A next click while driving does not skip the first panel, and a tap does not jump.
 				Assert.Contains ("PauseButton (button, disabled)", run.Do ("click TutorialPanel/Panel00/NextButton", "tap", "frames 10", "screen"));
-				Assert.True (cartY () < -0.6f);
+				Assert.True (PlayerRun.CartY () < -0.6f);
 				int[] stops = { 15, 22, 35, 62, 175, 225, 325 };
 				for (int p = 0; p < stops.Length; p++) {
 					string panel = "TutorialPanel/Panel0" + p;
@@ -47,10 +37,10 @@ namespace Tests {
 					if (p >= 1 && p <= 3) {
 						shown = run.Do ("frames 5", "screen");
 						run.Do ("tap", "frames 3");
-						Assert.True (cartY () > 0f, "a tap in phase " + p + " jumps");
+						Assert.True (PlayerRun.CartY () > 0f, "a tap in phase " + p + " jumps");
 					} else {
 						shown = run.Do ("tap", "frames 5", "screen");
-						Assert.True (cartY () < -0.6f);
+						Assert.True (PlayerRun.CartY () < -0.6f);
 						run.Do ("click " + panel + "/NextButton", "frames 5");
 					}
 					Assert.Contains (panel, shown);
@@ -98,7 +88,7 @@ namespace Tests {
 		public void GameOverShowsTheResultOnceAndKeepsTheBest () {
 			int fell;
 			using (PlayerRun run = PlayerRun.Game (1, "Info_TutoEnded 1\nRecord_BestDistance 20", "RoadFlat", "RoadHole")) {
-				string log = until (run, "Game Over.");
+				string log = run.Until ("Game Over.");
 				Assert.Contains ("[Audio] stop bgm_game_normal", log);
 				Assert.Contains ("play se_game_over", log);
 				Assert.Contains ("save Best Record.", log);
@@ -110,7 +100,7 @@ namespace Tests {
 				Assert.Contains (Over + "BestDistanceText \"" + fell + " m\"", log);
 				Assert.Contains (Over + "NewRecord [new_record]", log);
 				Assert.DoesNotContain (Back, log);
-				log += until (run, "EnableBtns");
+				log += run.Until ("EnableBtns");
 				Assert.Contains ("Leader Talk ID:1", log);
 				Assert.Contains ("play se_button_decide", log);
 				Assert.True (log.IndexOf ("full-screen ad shown") < log.IndexOf ("EnableBtns"));
@@ -121,7 +111,7 @@ namespace Tests {
 			}
 			// The same fall again, ads removed: an equal distance is no record.
 			using (PlayerRun run = PlayerRun.Game (1, "Info_TutoEnded 1\nPurchased_RemoveAd 1\nRecord_BestDistance " + fell, "RoadFlat", "RoadHole")) {
-				string log = until (run, "Game Over.") + until (run, "EnableBtns");
+				string log = run.Until ("Game Over.") + run.Until ("EnableBtns");
 				Assert.DoesNotContain ("save Best Record.", log);
 				Assert.Contains ("Leader Talk ID:-1", log);
 				Assert.DoesNotContain ("se_button_decide", log);
@@ -136,9 +126,9 @@ namespace Tests {
 		public void AfterGameOverButtonsRetryShareRankRecommendAndReturn () {
 			using (PlayerRun run = new PlayerRun (1, "Info_TutoEnded 1")) {
 				run.Do ("click TitleMenuPanel/RecPlayButton", "frames 80");
-				until (run, "DisableBtns");
+				run.Until ("DisableBtns");
 				Assert.Contains ("RetryButton is not shown", run.Do ("click " + Back + "RetryButton"));
-				until (run, "EnableBtns");
+				run.Until ("EnableBtns");
 				int reached = distance (run.Do ("screen"));
 				Assert.Contains ("[Lobi] post screen: \"Reached " + reached + "m at ", run.Do ("click " + Over + "ShareMovieButton"));
 				Assert.Contains ("[Lobi] ranking screen opened", run.Do ("click " + Back + "LobiRankingButton"));
@@ -151,11 +141,11 @@ namespace Tests {
 				Assert.Equal (1, count<GameEventManager> ());
 				Assert.Equal (1, count<ObstPrefabList> ());
 
-				until (run, "EnableBtns");
+				run.Until ("EnableBtns");
 				log = run.Do ("click " + Back + "ReturnButton", "frames 100");
 				Assert.True (log.IndexOf ("[Scene] LoadingScene") < log.IndexOf ("[Scene] TitleScene"));
 				run.Do ("click TitleMenuPanel/StartButton", "frames 80");
-				until (run, "EnableBtns");
+				run.Until ("EnableBtns");
 				Assert.Contains ("ShareMovieButton is disabled", run.Do ("click " + Over + "ShareMovieButton"));
 			}
 		}
@@ -166,7 +156,7 @@ namespace Tests {
 			const string Prep = "GamePlayGui/ContinuePreparePanel/BackPanel/";
 			using (PlayerRun run = new PlayerRun (1, "Info_TutoEnded 1", true)) {
 				run.Do ("click TitleMenuPanel/RecPlayButton", "frames 80");
-				until (run, "EnableBtns");
+				run.Until ("EnableBtns");
 				Assert.Contains ("m 到達！", run.Do ("click " + Over + "ShareMovieButton"));
 				Assert.Contains ("StartButton is not shown", run.Do ("click " + Prep + "StartButton"));
 				string shown = run.Do ("click " + Back + "ContinueButton", "screen");
@@ -191,13 +181,13 @@ namespace Tests {
 				int men = count<Man> ();
 				string log = run.Do ("click " + Prep + "StartButton", "frames 1");
 				Assert.Contains ("play se_muteki", log);
-				Assert.True (cartY () < -5f);
+				Assert.True (PlayerRun.CartY () < -5f);
 				shown = run.Do ("frames 90", "screen");
 				Assert.DoesNotContain ("] " + Over, shown);
 				Assert.DoesNotContain ("] GamePlayGui/ContinuePreparePanel", shown);
 				Assert.Contains ("SpeedText \"Speed:40\"", shown);
 				Assert.True (distance (shown) > at);
-				Assert.True (cartY () > -1f);
+				Assert.True (PlayerRun.CartY () > -1f);
 				Assert.Equal (men + 12, count<Man> ());
 				Assert.DoesNotContain ("RiderText \"0\"", shown);
 			}
@@ -216,10 +206,10 @@ namespace Tests {
 					scroll.EndScroll ();
 					driven.SetValue (scroll, distances[i] + 0.5f);
 					PlayerRun.Get<Cart> ("Cart").SetDeath ();
-					string log = until (run, "Leader Talk ID:");
+					string log = run.Until ("Leader Talk ID:");
 					Assert.Contains ("Leader Talk ID:" + ids[i] + "\n", log);
 					Assert.Equal (distances[i] > 0, log.Contains ("[Lobi] ranking"));
-					until (run, "EnableBtns");
+					run.Until ("EnableBtns");
 					run.Do ("click " + Back + "RetryButton", "frames 20");
 				}
 			}

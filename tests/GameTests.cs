@@ -6,7 +6,6 @@ namespace Tests {
 
 	/// <summary>G1-G6: driving, jumps, riders, obstacles, coins and items, slot.</summary>
 	public class GameTests {
-		static float cartY () { return GameObject.Find ("Cart").transform.position.y; }
 		static GameManager manager () { return PlayerRun.Get<GameManager> ("GameManager"); }
 		static ScrollManager scroll () { return PlayerRun.Get<ScrollManager> ("ScrollManager"); }
 
@@ -68,20 +67,20 @@ namespace Tests {
 			using (PlayerRun run = PlayerRun.Game (1, "Info_TutoEnded 1", "RoadFlat")) {
 				run.Do ("frames 10");
 				run.Do ("tap 60 590", "frames 5");
-				Assert.Equal (-0.7f, cartY (), 2);
+				Assert.Equal (-0.7f, PlayerRun.CartY (), 2);
 				run.Do ("tap", "frames 5");
-				float first = cartY ();
+				float first = PlayerRun.CartY ();
 				Assert.True (first > 1f);
 				run.Do ("tap", "frames 3");
-				float second = cartY ();
+				float second = PlayerRun.CartY ();
 				run.Do ("tap");
 				Rigidbody2D body = GameObject.Find ("Cart").rigidbody2D;
 				Assert.True (second > first + 1f);
 				Assert.True (body.velocity.y < 18f - 2f);
 				run.Do ("frames 60", "click GamePlayGui/PauseButton", "tap", "frames 5");
-				Assert.Equal (-0.7f, cartY (), 2);
+				Assert.Equal (-0.7f, PlayerRun.CartY (), 2);
 				run.Do ("click GamePlayGui/PausePanel/ResumeButton", "tap", "frames 3");
-				Assert.True (cartY () > 0.5f);
+				Assert.True (PlayerRun.CartY () > 0.5f);
 			}
 		}
 
@@ -154,9 +153,9 @@ namespace Tests {
 				place (ObstPrefabList.Instance.getOilPrefab (), 3f);
 				string log = run.Do ("frames 10", "tap", "frames 3");
 				Assert.Contains ("play se_oiled", log);
-				Assert.Equal (-0.7f, cartY (), 2);
+				Assert.Equal (-0.7f, PlayerRun.CartY (), 2);
 				run.Do ("frames 20", "tap", "frames 3");
-				Assert.True (cartY () > 0.5f);
+				Assert.True (PlayerRun.CartY () > 0.5f);
 
 				run.Do ("frames 60");
 				place (item (0), 3f);

@@ -43,6 +43,16 @@ namespace Tests {
 
 		public string All { get { return output.ToString (); } }
 
+		/// <summary>Runs frames one at a time until the line is printed; returns what was printed.</summary>
+		public string Until (string line, int max = 900) {
+			string log = "";
+			for (int i = 0; i < max && !log.Contains (line); i++) { log += Do ("frames 1"); }
+			Assert.Contains (line, log);
+			return log;
+		}
+
+		public static float CartY () { return GameObject.Find ("Cart").transform.position.y; }
+
 		/// <summary>Starts a game from the title (tutorial done unless prefs say otherwise), on the
 		/// named road patterns only when given, the first of them under the cart.</summary>
 		public static PlayerRun Game (int seed = 1, string prefs = "Info_TutoEnded 1", params string[] roads) {

@@ -19,14 +19,6 @@ namespace Tests {
 			return run.All.Substring (from);
 		}
 
-		/// <summary>Runs frames one at a time until the line is printed; returns what was printed.</summary>
-		static string until (PlayerRun run, string line, int max = 600) {
-			string log = "";
-			for (int i = 0; i < max && !log.Contains (line); i++) { log += run.Do ("frames 1"); }
-			Assert.Contains (line, log);
-			return log;
-		}
-
 		[Fact]
 		public void BootPlaysTitleBgmShowsIconAdAndCountsStarts () {
 			using (PlayerRun run = new PlayerRun (prefs: "Config_BgmVol 0.5")) {
@@ -66,7 +58,7 @@ namespace Tests {
 				Assert.True (log.IndexOf ("se_button_decide") < log.IndexOf ("[Scene] LoadingScene"));
 				Assert.True (log.IndexOf ("[Scene] LoadingScene") < log.IndexOf ("[Scene] GameScene"));
 				Assert.Contains ("PlayMode isRecording:False(0)", log);
-				log += until (run, "EnableBtns");
+				log += run.Until ("EnableBtns", 600);
 				Assert.DoesNotContain ("[Lobi] capture", log);
 				Assert.Contains (Over + "ShareMovieButton (button, disabled)", run.Do ("screen"));
 			}
@@ -87,10 +79,10 @@ namespace Tests {
 				string log = run.Do ("click TitleMenuPanel/RecPlayButton", "frames 100");
 				Assert.Contains ("PlayMode isRecording:True(1)", log);
 				Assert.True (log.IndexOf ("[Scene] GameScene") < log.IndexOf ("[Lobi] capture started"));
-				until (run, "Game Over.");
+				run.Until ("Game Over.", 600);
 				Assert.DoesNotContain ("capture stopped", run.Do ("frames 55"));
 				Assert.Contains ("[Lobi] capture stopped", run.Do ("frames 10"));
-				until (run, "EnableBtns");
+				run.Until ("EnableBtns", 600);
 				Assert.Contains (Over + "ShareMovieButton (button)", run.Do ("screen"));
 
 				log = run.Do ("click " + Over + "BackPanel/RetryButton", "frames 30");
