@@ -69,10 +69,7 @@ namespace Player {
 				break;
 			case "tap":
 				point (w);
-				Input.Press (KeyCode.Mouse0);
-				Frames (1);
-				Input.Release (KeyCode.Mouse0);
-				Frames (1);
+				stroke (KeyCode.Mouse0);
 				break;
 			case "press":
 				point (w);
@@ -85,10 +82,7 @@ namespace Player {
 				break;
 			case "key":
 				if (w.Length < 2 || w[1] != "escape") { say ("keys: escape"); break; }
-				Input.Press (KeyCode.Escape);
-				Frames (1);
-				Input.Release (KeyCode.Escape);
-				Frames (1);
+				stroke (KeyCode.Escape);
 				break;
 			case "click":
 				click (w.Length > 1 ? w[1] : "");
@@ -125,6 +119,14 @@ namespace Player {
 
 		public void Frames (int n) {
 			for (int i = 0; i < n && !Engine.QuitRequested; i++) { Engine.Frame (); }
+		}
+
+		/// <summary>Holds the key for a frame and lets go for a frame.</summary>
+		void stroke (KeyCode key) {
+			Input.Press (key);
+			Frames (1);
+			Input.Release (key);
+			Frames (1);
 		}
 
 		static void point (string[] w) {
