@@ -155,6 +155,15 @@ public class Cart : MonoBehaviour {
 		lastGroundTime = Time.time;
 		jumpNum = 0;
 		isUsedTap = false;
+		if (isMuteki) {
+			EndMuteki ();
+		}
+		if (isJet) {
+			EndJet ();
+		}
+		if (isMagnet) {
+			EndMagnet ();
+		}
 		isOiled = false;
 		isMuteki = false;
 		isJet = false;
@@ -429,6 +438,7 @@ public class Cart : MonoBehaviour {
 		//地面の判定も狭める
 		Physics2D.IgnoreLayerCollision(playerLayer, barLayer, false);
 		
+		forceField.SetActive (true);
 		ParticleSystem ps = forceField.GetComponent<ParticleSystem> ();
 		ps.emissionRate = 15f;
 		

@@ -50,7 +50,9 @@ public class CommonFuncs : SingletonMonoBehaviour<CommonFuncs> {
 	// バージョン名取得
 	public string GetAppVersionName () {
 		string VersionName = "---";
+#if UNITY_ANDROID && !UNITY_EDITOR
 		VersionName = GetAppVersionName_Android ();
+#endif
 		return VersionName;
 	}
 	

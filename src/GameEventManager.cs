@@ -109,12 +109,12 @@ public class GameEventManager : SingletonMonoBehaviour<GameEventManager> {
     }
 
     /// <summary>
-    /// Yields z values 1..10, then 0, then repeats.
+    /// Yields z values 1..9, then repeats, so each drop of three gets ascending values.
     /// </summary>
     private void shiftZ()
     {
         z += 1;
-        if (z > 10) z = 0;
+        if (z > 9) z = 1;
     }
 
     /// <summary>

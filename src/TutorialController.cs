@@ -87,7 +87,8 @@ public class TutorialController : MonoBehaviour {
 			phaseProcess( 225.0f, false );
 		} else if( phase == 6 ) {
 			phaseProcess( 325.0f, false );
-		} else {
+		} else if( step == 0 ) {
+			step++;
 			Invoke( "endTutorial", 0.5f );
 		}
 		

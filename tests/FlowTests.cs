@@ -156,6 +156,10 @@ namespace Tests {
 			const string Prep = "GamePlayGui/ContinuePreparePanel/BackPanel/";
 			using (PlayerRun run = new PlayerRun (1, "Info_TutoEnded 1", true)) {
 				run.Do ("click TitleMenuPanel/RecPlayButton", "frames 80");
+				// Two magnet balls last 10 s, past the fall and the continue.
+				Cart cart = PlayerRun.Get<Cart> ("Cart");
+				cart.SetMagnet ();
+				cart.SetMagnet ();
 				run.Until ("EnableBtns");
 				Assert.Contains ("m 到達！", run.Do ("click " + Over + "ShareMovieButton"));
 				Assert.Contains ("StartButton is not shown", run.Do ("click " + Prep + "StartButton"));
@@ -181,6 +185,7 @@ namespace Tests {
 				int men = count<Man> ();
 				string log = run.Do ("click " + Prep + "StartButton", "frames 1");
 				Assert.Contains ("play se_muteki", log);
+				Assert.False (cart.transform.FindChild ("MagnetAura").gameObject.activeSelf);
 				Assert.True (PlayerRun.CartY () < -5f);
 				shown = run.Do ("frames 90", "screen");
 				Assert.DoesNotContain ("] " + Over, shown);
